@@ -5,6 +5,12 @@ using DxLibDLL;
 
 namespace status10
 {
+    //CBattle.Execの戻り値
+    enum BattleResult
+    {
+        PLAYER_WIN = 1
+    }
+
     class CBattle
     {
         CBattle autobattle;

@@ -7,6 +7,7 @@ namespace status10
     {
         static void Main()
         {
+            System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance);
             DX.SetMainWindowText("魔法百撰") ;
             DX.ChangeWindowMode(DX.TRUE) ;
             DX.SetUseIMEFlag(DX.TRUE) ;
