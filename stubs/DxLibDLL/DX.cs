@@ -95,7 +95,7 @@ namespace DxLibDLL
         {
             int width = 0;
             foreach (char c in text) width += c < 0x80 ? fontsize / 2 : fontsize;
-            if (OnScreen(x, y, width, fontsize))
+            if (width > 0 && OnScreen(x, y, width, fontsize))
                 drawn.Add(x + " " + y + " #" + (color & 0xFFFFFF).ToString("X6") + " " + text);
             return 0;
         }
