@@ -77,6 +77,9 @@ namespace status10
             if (!drawing) step = DX.GetNowHiPerformanceCount();
 
             Drawer.log.Clear();
+            // 静寂 lasts 500 frames of one fight, and every fight starts unsilenced.
+            CBattleMagic.SilenceCount = 0;
+            CBattleMagic.Silenceuse = false;
 
             // Startup magic runs once, after the preview loop and before the frame loop, for every
             // living unit in list order.
@@ -110,6 +113,7 @@ namespace status10
             while (true)
             {
                 frame++;
+                if (CBattleMagic.SilenceCount > 0) CBattleMagic.SilenceCount--;
                 // Burn ticks once every 20 frames and deals damage equal to its current stack
                 // count, so 3 stacks cost 3 HP at frames 20, 40, 60.
                 if (frame % 20 == 0)

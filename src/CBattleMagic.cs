@@ -416,9 +416,6 @@ namespace status10
                     nowait = true;
                     Drawer.log.Add(me.name + "は" + Name() + "を起動。");
 
-                    // SilenceCount and Silenceuse are static, so they are shared by every skill
-                    // instance. Once Silenceuse is set, 静寂 cannot fire again until something else
-                    // resets it.
                     if (name == "静寂" && !Silenceuse)
                     {
                         Drawer.log.Add("静寂発動。");
@@ -1175,8 +1172,8 @@ namespace status10
         /// <summary>
         /// These fields are shared by all CBattleMagic instances and by both sides.
         /// </summary>
-        static int SilenceCount = 0;
-        static bool Silenceuse = false;
+        public static int SilenceCount = 0;
+        public static bool Silenceuse = false;
 
         /// <summary>
         /// Returns the live unit on the side with the lowest position. If that side has none, it

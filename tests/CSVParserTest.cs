@@ -11,11 +11,6 @@ namespace status10.Tests
     {
         const string Table = "名前,,属性,説明\n毒矢,x,攻撃,\"毒を与え,刺す\"\n術撃,y,攻撃,ただの 魔法\n";
 
-        public CSVParserTest()
-        {
-            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
-        }
-
         static void Check(Dictionary<string, Dictionary<string, string>> table)
         {
             Assert.Equal(new[] { "毒矢", "術撃" }, table.Keys);

@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Runtime.Loader;
+using System.Text;
 
 namespace status10.Tests
 {
@@ -9,14 +11,21 @@ namespace status10.Tests
     /// Runs main.Main with commands on standard input, the way `dotnet run --project src` does, and
     /// returns what the stand-in printed. Each run loads the game into a load context of its own, so
     /// its static state starts fresh, and works in a fresh copy of the build output's sound/ and
-    /// graph/ folders. A command line "setup" runs the named method of this assembly inside that
-    /// context instead of being read by the game.
+    /// graph/ folders. A command line "call Name" runs Scenes.Name inside that context, at that
+    /// point of the game, instead of being read by the stand-in.
     /// </summary>
     static class Game
     {
         public static string Dir;
 
-        public static string Run(string commands, string setup = null, string dir = null)
+        // The game's tables and texts are Shift_JIS, as main.Main registers it.
+        [ModuleInitializer]
+        internal static void Setup()
+        {
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+        }
+
+        public static string Run(string commands, string dir = null)
         {
             Dir = dir ?? Path.Combine(Path.GetTempPath(), "status10-" + Guid.NewGuid().ToString("N"));
             foreach (string folder in new[] { "graph", "sound" })
@@ -36,7 +45,7 @@ namespace status10.Tests
             {
                 Directory.SetCurrentDirectory(Dir);
                 Console.SetOut(output);
-                tests.GetType(typeof(Game).FullName).GetMethod(nameof(Start)).Invoke(null, new object[] { commands, setup });
+                tests.GetType(typeof(Game).FullName).GetMethod(nameof(Start)).Invoke(null, new object[] { commands });
             }
             finally
             {
@@ -48,21 +57,20 @@ namespace status10.Tests
         }
 
         // Runs inside the game's load context.
-        public static void Start(string commands, string setup)
+        public static void Start(string commands)
         {
-            Console.SetIn(new Commands(commands, setup));
+            Console.SetIn(new Commands(commands));
             typeof(main).GetMethod("Main", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
         }
 
         class Commands : StringReader
         {
-            string setup;
-            public Commands(string commands, string setup) : base(commands) { this.setup = setup; }
+            public Commands(string commands) : base(commands) { }
             public override string ReadLine()
             {
                 string line = base.ReadLine();
-                if (line != "setup") return line;
-                typeof(Scenes).GetMethod(setup).Invoke(null, null);
+                if (line == null || !line.StartsWith("call ")) return line;
+                typeof(Scenes).GetMethod(line.Substring(5)).Invoke(null, null);
                 return ReadLine();
             }
         }
@@ -80,7 +88,8 @@ namespace status10.Tests
     }
 
     /// <summary>
-    /// The set-ups that a "setup" command line runs, each inside the game's load context.
+    /// What a "call Name" command line runs, inside the game's load context: set-ups, and checks
+    /// that print what the screen does not show.
     /// </summary>
     static partial class Scenes
     {

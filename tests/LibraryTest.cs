@@ -74,7 +74,7 @@ namespace status10.Tests
         [Fact]
         public void HoverShowsTheSpellAndItsStackAndTooLittleCoinBuysNothing()
         {
-            string library = Game.Run(Library + "setup\nmove 101 70\nwait 1\nshow\nclick 62 134\nmove 300 300\nwait 1\nshow\n", nameof(Scenes.PoisonArrowAndLittleCoin));
+            string library = Game.Run(Library + "call PoisonArrowAndLittleCoin\nmove 101 70\nwait 1\nshow\nclick 62 134\nmove 300 300\nwait 1\nshow\n");
             Assert.Matches(@"(?m)^350 200 #FFFFFF 毒矢\(\S\S\)　　攻撃 ATK：\[5\] WAIT：25 $", library);
             Assert.Contains("350 248 #C0C0FF スタック：毒　悪性", library);
             Assert.DoesNotContain("魔力：", library.Replace("魔力：2", ""));

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Text;
 using Xunit;
 
 namespace status10.Tests
@@ -10,7 +9,6 @@ namespace status10.Tests
         [Fact]
         public void TheClearRecordIsEncryptedAndReadBack()
         {
-            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             string olddir = Environment.CurrentDirectory;
             string dir = Path.Combine(Path.GetTempPath(), "status10-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Path.Combine(dir, "sound"));

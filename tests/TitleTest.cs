@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -17,11 +16,6 @@ namespace status10.Tests
 
     public class TitleTest
     {
-        public TitleTest()
-        {
-            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
-        }
-
         [Fact]
         public void HoveringADifficultyShowsItsText()
         {
@@ -42,18 +36,18 @@ namespace status10.Tests
         [Fact]
         public void AClearIsRecordedShownAndUnlocksTheExtraModes()
         {
-            Game.Run("setup\n", nameof(Scenes.ClearHard));
+            Game.Run("call ClearHard\n");
             string dir = Game.Dir;
             // The record is written encrypted.
             Assert.DoesNotContain("True", File.ReadAllText(Path.Combine(dir, "sound", "dat.dat")));
 
-            string title = Game.Run("show\n", null, dir);
+            string title = Game.Run("show\n", dir);
             Assert.Contains("10 90 ./graph/star.png 0,0", title);
             foreach (string cell in new[] { "3,0", "5,0", "6,0", "7,0" })
                 Assert.Contains("./graph/titlebutton.png " + cell, title);
 
             // 全取得 starts with 50 and every spell owned, listed under 獲得済の魔法.
-            string game = Game.Run("click 100 260\nwait 2\nshow\n", null, dir);
+            string game = Game.Run("click 100 260\nwait 2\nshow\n", dir);
             Assert.Contains("280 20 #FFFFFF 魔力：50", game);
             Assert.Equal(90, game.Split('\n').Count(l => Regex.IsMatch(l, @"^(400|434|468|502|536|570|604) (21[2-9]|2[2-9]\d|3\d\d) ")));
         }
@@ -68,7 +62,7 @@ namespace status10.Tests
             Assert.Equal("98\n99\n", File.ReadAllText(ini));
 
             // The next start reads the saved values back; raising stops at 100.
-            Game.Run("click 100 60\nclick 566 165\nclick 92 112\nclick 328 162\nclick 328 162\n", null, Game.Dir);
+            Game.Run("click 100 60\nclick 566 165\nclick 92 112\nclick 328 162\nclick 328 162\n", Game.Dir);
             Assert.Equal("97\n100\n", File.ReadAllText(ini));
         }
 

@@ -1,15 +1,9 @@
-using System.Text;
 using Xunit;
 
 namespace status10.Tests
 {
     public class UtilityTest
     {
-        public UtilityTest()
-        {
-            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
-        }
-
         [Fact]
         public void BSstringTabWrapsIndentsAndKeepsItsLineLimit()
         {
