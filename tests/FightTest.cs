@@ -207,6 +207,18 @@ namespace status10.Tests
         }
 
         [Fact]
+        public void ForesightCountsOnlyIdentifiedSpells()
+        {
+            MagicSet.flowLog = new CFlowLog();
+            MagicSet.Reset();
+            MagicSet.DoIdentify("術撃");
+            var unit = new CBattleUnit(Caster(1000, "術撃1", "毒矢1"), 0, 0, drawer, true, true);
+            Assert.True(unit.Magic("術撃"));
+            Assert.False(unit.Magic("毒矢"));
+            Assert.False(Spell(unit, "毒矢").canuse);
+        }
+
+        [Fact]
         public void WhoWins()
         {
             Assert.Equal(3, Fight(Caster(1000), Caster(1000)));

@@ -27,6 +27,7 @@ namespace status10.Tests
 
         public static string Run(string commands, string dir = null)
         {
+            if (dir == null && Dir != null) Directory.Delete(Dir, true);
             Dir = dir ?? Path.Combine(Path.GetTempPath(), "status10-" + Guid.NewGuid().ToString("N"));
             foreach (string folder in new[] { "graph", "sound" })
             {
