@@ -102,10 +102,7 @@ namespace DxLibDLL
         public static int DrawGraph(int x, int y, int handle, int trans)
         {
             if (!graphs.ContainsKey(handle)) return -1;
-            Graph g = graphs[handle];
-            if (OnScreen(x, y, g.w, g.h))
-                drawn.Add(x + " " + y + " " + g.file + " " + g.cellx + "," + g.celly);
-            return 0;
+            return DrawExtendGraph(x, y, x + graphs[handle].w, y + graphs[handle].h, handle, trans);
         }
         public static int DrawTurnGraph(int x, int y, int handle, int trans)
         {
