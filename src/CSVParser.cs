@@ -45,7 +45,7 @@ class CSVParser
                         }
                         string newfield = field;
                         //置換機能
-                        newfield = newfield.Replace("\r\n", "n");
+                        newfield = newfield.Replace("\r\n", "\n");
                         newfield = newfield.Replace(" ", "_");
 
                         if (count == 0)
@@ -79,13 +79,13 @@ class CSVParser
         //テンポラリにファイルを作成し、そのファイルからCSVを作る
         string tempfile = System.IO.Path.GetTempFileName();
         // The text is written out as Shift_JIS so TextFieldParser can read it back with the same
-        // encoding.
+        // encoding. The file is deleted when the parser closes, even when parsing throws.
         System.IO.StreamWriter SW = new System.IO.StreamWriter(tempfile, false, Encoding.GetEncoding("shift_jis"));
         SW.Write(text);
         SW.Close();
 
         //ファイルからCSV作成
-        using (TextFieldParser parser = new TextFieldParser(tempfile, Encoding.GetEncoding("Shift_JIS")))
+        using (TextFieldParser parser = new TextFieldParser(new System.IO.StreamReader(new System.IO.FileStream(tempfile, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read, 4096, System.IO.FileOptions.DeleteOnClose), Encoding.GetEncoding("Shift_JIS"))))
         {
             parser.TextFieldType = FieldType.Delimited;
             parser.SetDelimiters(",");
@@ -118,7 +118,7 @@ class CSVParser
                         }
                         string newfield = field;
                         //置換機能
-                        newfield = newfield.Replace("\r\n", "n");
+                        newfield = newfield.Replace("\r\n", "\n");
                         newfield = newfield.Replace(" ", "_");
 
                         if (count == 0)
@@ -132,6 +132,7 @@ class CSVParser
                         count++;
                     }
 
+                    if(primarykey == "") continue;
                     parsed.Add(primarykey, data);
                 }
             }

@@ -34,5 +34,25 @@ namespace status10.Tests
             Check(new CSVParser().parser(file));
             File.Delete(file);
         }
+
+        [Fact]
+        public void ALineBreakInAQuotedFieldStaysALineBreak()
+        {
+            string table = "名前,説明\r\n毒矢,\"一行目\r\n二行目\"\r\n";
+            Assert.Equal("一行目\n二行目", new CSVParser().ParserText(table)["毒矢"]["説明"]);
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, table, Encoding.GetEncoding("Shift_JIS"));
+            Assert.Equal("一行目\n二行目", new CSVParser().parser(file)["毒矢"]["説明"]);
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void ParserTextSkipsRowsWithoutAKeyAndLeavesNoTempFile()
+        {
+            int temps = Directory.GetFiles(Path.GetTempPath(), "*.tmp").Length;
+            Assert.Empty(new CSVParser().ParserText(",名前\nx,毒矢\ny,術撃\n"));
+            Assert.Throws<System.ArgumentException>(() => new CSVParser().ParserText("名前\n毒矢\n毒矢\n"));
+            Assert.Equal(temps, Directory.GetFiles(Path.GetTempPath(), "*.tmp").Length);
+        }
     }
 }
