@@ -34,10 +34,11 @@ namespace status10
         }
 
         /// <summary>
-        /// Needs at least one entry: Next(0) returns 0, and logs[0] on an empty list throws.
+        /// With no entry after Clear, the old text starts again at the right edge.
         /// </summary>
         void newLoad()
         {
+            if (logs.Count == 0) { nowx = 640; return; }
             loadnumber = SYSTEM.rand.Next(logs.Count);
             Encoding sjisEnc = Encoding.GetEncoding("Shift_JIS");
             // maxx is the text width in px, at 6 px per Shift_JIS byte; 20 bytes gives 120, so the

@@ -42,6 +42,16 @@ namespace status10.Tests
             string game = Game.Run(Normal + "wait 5\nclick 634 465\nshow\n");
             Assert.Matches(@"(?m)^639 460 #FFFFFF \[　\d+　\]", game);
         }
+
+        [Fact]
+        public void TheGuidesTextKeepsScrollingAfterAClear()
+        {
+            var guide = new CFlowLog();
+            guide.Add("ようこそ");
+            guide.Set(0);
+            guide.Clear();
+            for (int frame = 0; frame < 1000; frame++) guide.Draw(0, 460);
+        }
     }
 
     public class LibraryTest
