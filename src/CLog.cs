@@ -119,11 +119,11 @@ namespace status10
       
             }
 
-            // Not reversed: draws from start_col + col down to start_col, so later entries appear
-            // first. The upper end is clamped to the last index; the lower one is not.
+            // Not reversed: draws from start_col + col - 1 down to start_col, so later entries
+            // appear first. The upper end is clamped to the last index; the lower one is not.
             if(!reverse)
             {
-                int v_last = Math.Min( start_col + col ,logs.Count-1);
+                int v_last = Math.Min( start_col + col - 1 ,logs.Count-1);
                 for (int v = v_last;v >= start_col;v--)
                 {
                     int bytes = 0;
