@@ -152,12 +152,12 @@ namespace status10
                     else f += Math.Max(0.0, unit.hp);
                 }
                 Drawer.HPLogAdd(frame, e, f);
-                // A hard cap ends any fight at frame 1000, 2000 and so on, even when both sides
-                // still live, so winner() then reports both alive.
-                if (frame % 1000 == 0) break;
                 // The HP sample is recorded before the end check, so the graph always includes the
                 // final frame even on a kill.
                 if (endcheck()) break;
+                // A hard cap ends any fight at frame 1000, 2000 and so on, even when both sides
+                // still live, so winner() then reports both alive.
+                if (frame % 1000 == 0) break;
                 if (!drawing)
                 {
                     // When not drawing, a fight that runs past 16500 high-performance counter
@@ -269,7 +269,6 @@ namespace status10
                         unit.DownStack("復活", 1);
                         unit.hp = 1;
                         Drawer.log.Add(unit.name + "は復活。（復活：" + unit.Stack("復活") + ")");
-                        continue;
                     }
                     else unit.live = false;
                 }

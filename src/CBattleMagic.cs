@@ -75,7 +75,7 @@ namespace status10
         public double attack
         {
             get { return ATTACK; }
-            set { if (ATTACK < 0) ATTACK = 0; ATTACK = value; }
+            set { if (value < 0) value = 0; ATTACK = value; }
         }
         public double wait
         {
@@ -107,6 +107,7 @@ namespace status10
             this.identify = true;
             this.target = target;
             this.zokusei = zokusei;
+            this.alleffect = alleffect;
             this.startup = false;
             this.enchant = false;
             this.now_wait = wait;
