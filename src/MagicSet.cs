@@ -663,7 +663,8 @@ namespace status10
 
             if (RandGet.Click())
             {
-                if (UnitSet.coin < DIFFICULT.cost_randgain)
+                // With every spell owned (or identified, below) nothing is sold.
+                if (UnitSet.coin < DIFFICULT.cost_randgain || magic.Values.All(m => m.gain))
                 {
                     SoundPlayer.SoundPlay("ブー音");
                 }
@@ -671,8 +672,6 @@ namespace status10
                 {
                     UnitSet.coin -= DIFFICULT.cost_randgain;
                     SoundPlayer.SoundPlay("識別音");
-                    // Coin is spent even when RandomGain returns "" because every spell is owned.
-                    // The same applies to RandomIdentify below.
                     RandomGain();
                 }
             }
@@ -686,7 +685,7 @@ namespace status10
 
             if (RandIdentify.Click())
             {
-                if (UnitSet.coin < DIFFICULT.cost_randidentify)
+                if (UnitSet.coin < DIFFICULT.cost_randidentify || magic.Values.All(m => m.identify))
                 {
                     SoundPlayer.SoundPlay("ブー音");
                 }
@@ -726,7 +725,7 @@ namespace status10
 
             if (Begin.Click())
             {
-                if (UnitSet.coin < DIFFICULT.cost_randgain * 10)
+                if (UnitSet.coin < DIFFICULT.cost_randgain * 10 || magic.Values.All(m => m.gain))
                 {
                     SoundPlayer.SoundPlay("ブー音");
                 }
