@@ -289,14 +289,14 @@ namespace status10
             rijndael.IV = iv;
 
             //出力ストリーム
-            var fos = new FileStream(destFile, FileMode.Create, FileAccess.Write);
+            using var fos = new FileStream(destFile, FileMode.Create, FileAccess.Write);
 
             //CryptoStreamを作成
             var encryptor = rijndael.CreateEncryptor();
-            var cs = new CryptoStream(fos, encryptor, CryptoStreamMode.Write);
+            using var cs = new CryptoStream(fos, encryptor, CryptoStreamMode.Write);
 
             //元ファイルを開く
-            var fs = new FileStream(sourceFile, FileMode.Open, FileAccess.Read);
+            using var fs = new FileStream(sourceFile, FileMode.Open, FileAccess.Read);
             var bufferSize = 1024;
             var buffer = new byte[bufferSize];
             int readSize;
@@ -326,14 +326,14 @@ namespace status10
             rijndael.IV = iv;
 
             //入力ストリーム
-            var fs = new FileStream(sourceFile, FileMode.Open, FileAccess.Read);
+            using var fs = new FileStream(sourceFile, FileMode.Open, FileAccess.Read);
 
             //CryptoStreamを作成
             var decryptor = rijndael.CreateDecryptor();
-            var cs = new CryptoStream(fs, decryptor, CryptoStreamMode.Read);
+            using var cs = new CryptoStream(fs, decryptor, CryptoStreamMode.Read);
 
             //復号化後のファイルを書き込むためのストリーム
-            var fos = new FileStream(destFile, FileMode.Create, FileAccess.Write);
+            using var fos = new FileStream(destFile, FileMode.Create, FileAccess.Write);
             var bufferSize = 1024;
             var buffer = new byte[bufferSize];
             int readSize;
@@ -344,8 +344,8 @@ namespace status10
             }
 
             fos.Close();
-            // Wrong key data or a corrupt file makes decryption throw before the streams are
-            // closed, which leaves them open.
+            // Wrong key data or a corrupt file makes decryption throw; the streams are then
+            // closed as the method is left.
             cs.Close();
             decryptor.Dispose();
             fs.Close();
