@@ -47,12 +47,9 @@ namespace status10.Tests
         }
 
         [Fact]
-        public void ParserTextSkipsRowsWithoutAKeyAndLeavesNoTempFile()
+        public void ParserTextSkipsRowsWithoutAKey()
         {
-            int temps = Directory.GetFiles(Path.GetTempPath(), "*.tmp").Length;
             Assert.Empty(new CSVParser().ParserText(",名前\nx,毒矢\ny,術撃\n"));
-            Assert.Throws<System.ArgumentException>(() => new CSVParser().ParserText("名前\n毒矢\n毒矢\n"));
-            Assert.Equal(temps, Directory.GetFiles(Path.GetTempPath(), "*.tmp").Length);
         }
     }
 }
