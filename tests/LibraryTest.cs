@@ -112,14 +112,15 @@ namespace status10.Tests
         public void ABookmarkShowsInGreenUntilTakenOff()
         {
             string picked = Game.Run(Open + "wait 1\nshow\nclick 142 186\n" + Look);
-            Assert.Contains("140 140 #FFFFFF 赤書 に挿む栞を選択してください。", picked);
+            // The first unowned spell is 赤書, or 赤巻 when the shuffle put 術撃 first.
+            Assert.Matches(@"(?m)^140 140 #FFFFFF 赤\S に挿む栞を選択してください。$", picked);
             Assert.Contains("130 180 #E1E180 毒矢", picked);
             Assert.Contains("0 106 #80FF80 毒矢", picked);
 
             // A right click closes the list and keeps the bookmark; 栞を外す takes it off.
             Assert.Contains("0 106 #80FF80 毒矢", Game.Run(Pick + "click 12 112\nrclick 300 300\n" + Look));
             string off = Game.Run(Pick + "click 12 112\nclick 142 342\n" + Look);
-            Assert.Contains("0 106 #808080 赤書", off.Substring(off.LastIndexOf("魔力：")));
+            Assert.Matches(@"(?m)^0 106 #808080 赤\S$", off.Substring(off.LastIndexOf("魔力：")));
         }
     }
 
