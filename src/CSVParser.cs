@@ -140,8 +140,6 @@ class CSVParser
             
 
         }
-        //ファイル情報削除
-        System.IO.File.Delete(tempfile);
 
         return parsed;
     }
