@@ -173,7 +173,6 @@ namespace status10
 
             int key = 0;
             int rowcount = 0;
-            if (!drawing) step = DX.GetNowHiPerformanceCount() - step;
             while (drawing)
             {
                 DX.ClearDrawScreen();

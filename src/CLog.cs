@@ -104,21 +104,6 @@ namespace status10
             int rowcount = 0;
             Encoding sjisEnc = Encoding.GetEncoding("Shift_JIS");
 
-            // allcols is worked out but never read in this method.
-            int allcols = 0;
-            foreach (List<CLog_Tips> T_row in logs)
-            {
-                //一行分
-                int bytes = 0;
-                foreach (CLog_Tips i in T_row)
-                {
-                    bytes += (sjisEnc.GetByteCount(i.text));
-                    
-                }
-                allcols += (int)Math.Ceiling((double)bytes/(row*2));
-      
-            }
-
             // Not reversed: draws from start_col + col - 1 down to start_col, so later entries
             // appear first. The upper end is clamped to the last index; the lower one is not.
             if(!reverse)

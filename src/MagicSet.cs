@@ -28,7 +28,6 @@ namespace status10
             HPUP = new CAnimeButton("HPUPボタン", "HPUPボタンP");
             Begin = new CAnimeButton("初期セットボタン", "初期セットボタンP");
 
-            CDataMagic temp = new CDataMagic();
             foreach (var d in DATA.magic)
             {
                 CDataMagic m = new CDataMagic();
@@ -74,7 +73,6 @@ namespace status10
 
             flowLog.Clear();
 
-            CDataMagic temp = new CDataMagic();
             foreach (var d in DATA.magic)
             {
                 CDataMagic m = new CDataMagic();

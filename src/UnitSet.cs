@@ -72,8 +72,6 @@ namespace status10 {
             foreach (var x in unitList) {
                 if (x == playerunit) continue;
                 if (!x.live) continue;
-                var result=Growth.Result(x);
-
                 x.MagicSet(Growth.Result(x).Magic());
             }
         }
@@ -86,9 +84,6 @@ namespace status10 {
             // Both lists are refilled from scratch on every call.
             units.Clear();
             enemys.Clear();
-            //次の世代のラウンドロビン
-            List<UnitRoundRobin> nextunit = new List<UnitRoundRobin>();
-
             //倒した数の集計
             double total = 0;
             //生き残ったユニットのカウント

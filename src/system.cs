@@ -197,9 +197,7 @@ namespace status10
             LargeGraph = new Dictionary<string, int>();
         static CONTENTS()
         {
-            CSVParser parser = new CSVParser();
             var text = CSV.ParserText(status10.Properties.Resources.graph);
-            int[] pattern = new int[96];
             foreach(var item in text)
             {
                 // Only the first row for a given name is used; later rows with the same name are
@@ -237,7 +235,6 @@ namespace status10
                     foreach(var index in graph[item.Value["名前"]]["順番"])
                     {
                         int n = int.Parse(index.ToString());
-                        int asd = int.Parse(graph[item.Value["名前"]]["x"+n.ToString()]);
                         var g = DX.DerivationGraph(int.Parse(graph[item.Value["名前"]]["x" + n.ToString()]) * xsize,
                                                     int.Parse(graph[item.Value["名前"]]["y" + n.ToString()]) * ysize,
                                                     xsize, ysize, LargeGraph[item.Value["ファイル"]]);
@@ -475,16 +472,12 @@ namespace status10
         public static int StringCols(string str)
         {
             int Rows = 1;
-            string str2 = "";
             for (int i = 0; i < str.Length; ++i)
             {
                 if (str[i] == '\n')
                 {
-                    str2 = "";
                     ++Rows;
-                    continue;
                 }
-                str2 += str[i];
             }
             return Rows;
         }
@@ -520,7 +513,6 @@ namespace status10
         public static string BSstring(string str, int row)
         {
             var sjis = Encoding.GetEncoding("Shift_JIS");
-            var len = sjis.GetByteCount(str);
             System.Text.RegularExpressions.Regex tyusuuzi = new System.Text.RegularExpressions.Regex("[0-9]");
             List<string> list_str = new List<string>();
             string s = "";
@@ -567,7 +559,6 @@ namespace status10
         public static string BSstring_tab(string str, int row,int col = -1)
         {
             var sjis = Encoding.GetEncoding("Shift_JIS");
-            var len = sjis.GetByteCount(str);
             System.Text.RegularExpressions.Regex tyusuuzi = new System.Text.RegularExpressions.Regex("[0-9]");
             List<string> list_str = new List<string>();
             string s = "";
@@ -629,7 +620,6 @@ namespace status10
             System.Text.RegularExpressions.MatchEvaluator me = new System.Text.RegularExpressions.MatchEvaluator(
                 ReplaceCC);
 
-            var reg_match = System.Text.RegularExpressions.Regex.Matches(str, @"\[.+?\]");
             str = System.Text.RegularExpressions.Regex.Replace(str, @"\[.+?\]", me);
             return str;
         }
