@@ -337,7 +337,7 @@ namespace status10
                 else
                 {
                     Drawer.log.Add("----呪いにより勝利。");
-                    return 1;
+                    return (int)BattleResult.PLAYER_WIN;
                 }
 
             }
@@ -349,7 +349,7 @@ namespace status10
             if (flg[0] == true && flg[1] == false)
             {
                 Drawer.log.Add("----勝利。");
-                return 1;
+                return (int)BattleResult.PLAYER_WIN;
             }
             if (flg2[0] == flg2[1])
             {
@@ -364,7 +364,7 @@ namespace status10
             }
             Drawer.log.Add("----相討ち。");
             Drawer.log.Add("----呪いにより勝利。");
-            return 1;
+            return (int)BattleResult.PLAYER_WIN;
         }
     }
 
@@ -421,7 +421,7 @@ namespace status10
                 // 100 pixels; player bars rise above y and enemy bars fall below it.
                 int py = (int)Math.Max(hp.player_hp * 100 / maxhp, 0);
                 DX.DrawLine(x + (int)a +i, y ,x + (int)a +i, y - py, DX.GetColor(128, 255, 0));
-                if (b) UTILITY.DrawString_GetBack(x, y - py -12, "自HP　最大：" + (int)playermax + "　総フレーム数：" + (hp_log.Count-1), DX.GetColor(128, 255, 0), DX.GetColor(0, 0, 0));
+                if (b) UTILITY.DrawString_GetBack(x, y - py - SYSTEM.FONT_SIZE, "自HP　最大：" + (int)playermax + "　総フレーム数：" + (hp_log.Count-1), DX.GetColor(128, 255, 0), DX.GetColor(0, 0, 0));
                 int ey = (int)Math.Max(hp.enemy_hp * 100 / maxhp, 0);
                 DX.DrawLine(x + (int)a +i, y ,x + (int)a +i, y + ey, DX.GetColor(255, 128, 128));
                 if(b) UTILITY.DrawString_GetBack(x, y + ey, "敵HP　最大：" + enemymax, DX.GetColor(255, 128, 128), DX.GetColor(0, 0, 0));

@@ -220,7 +220,7 @@ namespace status10
 
                         }
 
-                        if (winlose == 1)
+                        if (winlose == (int)BattleResult.PLAYER_WIN)
                         {
                             //敵ユニット処理
                             UnitSet.PlayerID(targetunitid).live = false;
