@@ -234,7 +234,7 @@ namespace status10
                         DX.DrawString(x + 100, y + 40 + i * 40, "ATK：" + M.attack, DX.GetColor(255, 255, 255));
                     if(M.nowait == false)
                         DX.DrawString(x + 160, y + 40 + i * 40, "WAIT：" + M.now_wait + "/" + M.wait, DX.GetColor(255, 255, 255));
-                    UTILITY.DrawString(x, y + 40 + i * 40  + 12, "　　" + UTILITY.BSstring_tab(UTILITY.LevelupString(DATA.magic[M.name]["効果"],M.level),20,2), DX.GetColor(192,192,255));
+                    UTILITY.DrawString(x, y + 40 + i * 40  + SYSTEM.FONT_SIZE, "　　" + UTILITY.BSstring_tab(UTILITY.LevelupString(DATA.magic[M.name]["効果"],M.level),20,2), DX.GetColor(192,192,255));
 
                 }
 

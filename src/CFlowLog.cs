@@ -43,7 +43,7 @@ namespace status10
             Encoding sjisEnc = Encoding.GetEncoding("Shift_JIS");
             // maxx is the text width in px, at 6 px per Shift_JIS byte; 20 bytes gives 120, so the
             // text is replaced at x < -120.
-            maxx = Math.Max(0, sjisEnc.GetByteCount(logs[loadnumber]) * 12 / 2);
+            maxx = Math.Max(0, sjisEnc.GetByteCount(logs[loadnumber]) * SYSTEM.FONT_SIZE / 2);
             nowx = 640;
             label = new CLabel(logs[loadnumber], DX.GetColor(255, 255, 255), DX.GetColor(255, 255, 0));
         }
@@ -51,7 +51,7 @@ namespace status10
         {
             loadnumber = number;
             Encoding sjisEnc = Encoding.GetEncoding("Shift_JIS");
-            maxx = Math.Max(0, sjisEnc.GetByteCount(logs[loadnumber]) * 12 / 2);
+            maxx = Math.Max(0, sjisEnc.GetByteCount(logs[loadnumber]) * SYSTEM.FONT_SIZE / 2);
             nowx = 640;
             label = new CLabel(logs[loadnumber], DX.GetColor(255, 255, 255), DX.GetColor(255, 255, 0)) ;
         }

@@ -48,11 +48,11 @@ namespace status10
             set
             {
                 this.TEXT = value;
-                this.w = text.Length * 12;
+                this.w = text.Length * SYSTEM.FONT_SIZE;
                 cols = UTILITY.StringCols(text);
 
                 if (cols != 1) this.w = Math.Min(300, this.w);
-                this.h = Math.Min(12 * this.cols, 24);
+                this.h = Math.Min(SYSTEM.FONT_SIZE * this.cols, 24);
             }
         }
 
@@ -65,10 +65,10 @@ namespace status10
             this.nopoint_color = nopoint_color;
             this.point_color = point_color;
             this.text = text;
-            this.w = text.Length * 12;
+            this.w = text.Length * SYSTEM.FONT_SIZE;
             cols = UTILITY.DrawString(x, y, text, point_color);
             if (cols != 1) this.w = Math.Min(300, this.w);
-            this.h = Math.Min(12 * this.cols, 24);
+            this.h = Math.Min(SYSTEM.FONT_SIZE * this.cols, 24);
         }
 
         public void Draw(int x, int y)

@@ -115,8 +115,8 @@ namespace status10
                     int rowbyte = 0;
                     for (int T_row = 0; T_row < logs[v].Count; T_row++)
                     {
-                        if (back_color == -1) UTILITY.DrawString(screen_x + rowbyte * 12 / 2, screen_y + rowcount * 12, UTILITY.BSstring(logs[v][T_row].text, row), logs[v][T_row].color);
-                        else UTILITY.DrawString_GetBack(screen_x + rowbyte * 12 / 2, screen_y + rowcount * 12, UTILITY.BSstring(logs[v][T_row].text, row), logs[v][T_row].color,back_color);
+                        if (back_color == -1) UTILITY.DrawString(screen_x + rowbyte * SYSTEM.FONT_SIZE / 2, screen_y + rowcount * SYSTEM.FONT_SIZE, UTILITY.BSstring(logs[v][T_row].text, row), logs[v][T_row].color);
+                        else UTILITY.DrawString_GetBack(screen_x + rowbyte * SYSTEM.FONT_SIZE / 2, screen_y + rowcount * SYSTEM.FONT_SIZE, UTILITY.BSstring(logs[v][T_row].text, row), logs[v][T_row].color,back_color);
                         bytes += (sjisEnc.GetByteCount(logs[v][T_row].text));
                         rowbyte += (sjisEnc.GetByteCount(logs[v][T_row].text));
                         //改行対応
@@ -144,8 +144,8 @@ namespace status10
                     int rowbyte = 0;
                     for (int T_row = 0; T_row < logs[v].Count; T_row++)
                     {
-                        if (back_color == -1) UTILITY.DrawString(screen_x + rowbyte * 12 / 2, screen_y + rowcount * 12, UTILITY.BSstring(logs[v][T_row].text, row), logs[v][T_row].color);
-                        else UTILITY.DrawString_GetBack(screen_x + rowbyte * 12 / 2, screen_y + rowcount * 12, UTILITY.BSstring(logs[v][T_row].text, row), logs[v][T_row].color,back_color);
+                        if (back_color == -1) UTILITY.DrawString(screen_x + rowbyte * SYSTEM.FONT_SIZE / 2, screen_y + rowcount * SYSTEM.FONT_SIZE, UTILITY.BSstring(logs[v][T_row].text, row), logs[v][T_row].color);
+                        else UTILITY.DrawString_GetBack(screen_x + rowbyte * SYSTEM.FONT_SIZE / 2, screen_y + rowcount * SYSTEM.FONT_SIZE, UTILITY.BSstring(logs[v][T_row].text, row), logs[v][T_row].color,back_color);
                         bytes += (sjisEnc.GetByteCount(logs[v][T_row].text));
                         rowbyte += (sjisEnc.GetByteCount(logs[v][T_row].text));
                         //改行対応
