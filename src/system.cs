@@ -610,20 +610,20 @@ namespace status10
             return ans;
         }
         /// <summary>
-        /// Passes the level to ReplaceCC, since MatchEvaluator takes only the match; this is not
-        /// safe for use from more than one thread.
+        /// Passes the level to LevelupString_Replace, since MatchEvaluator takes only the match;
+        /// this is not safe for use from more than one thread.
         /// </summary>
         static int LevelupString_level;
         public static string LevelupString(string str,int level)
         {
             LevelupString_level = level;
             System.Text.RegularExpressions.MatchEvaluator me = new System.Text.RegularExpressions.MatchEvaluator(
-                ReplaceCC);
+                LevelupString_Replace);
 
             str = System.Text.RegularExpressions.Regex.Replace(str, @"\[.+?\]", me);
             return str;
         }
-        static string ReplaceCC(System.Text.RegularExpressions.Match m)
+        static string LevelupString_Replace(System.Text.RegularExpressions.Match m)
         {
 
             string num_str = System.Text.RegularExpressions.Regex.Match(m.ToString(), "[0-9]+").Value;
