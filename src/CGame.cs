@@ -191,10 +191,10 @@ namespace status10
                 {
                     // A beaten foe is replayed through its stored broken unit. The result is
                     // ignored, so replaying can neither kill nor reward.
-                    if (UnitSet.PlayerID(targetunitid).live == false)
+                    if (UnitSet.UnitByID(targetunitid).live == false)
                     {
-                        battle.Exec(UnitSet.PlayerID(targetunitid).GetBrokenUnit(),
-                                                UnitSet.PlayerID(targetunitid)
+                        battle.Exec(UnitSet.UnitByID(targetunitid).GetBrokenUnit(),
+                                                UnitSet.UnitByID(targetunitid)
                                                 , false, true);
 
                     }
@@ -203,11 +203,11 @@ namespace status10
                         // Only when the first call (third argument true) returns 1 does the second
                         // call run. Only the second call's result is acted on.
                         if (battle.Exec(UnitSet.PlayerUnit()
-                                                                  , UnitSet.PlayerID(targetunitid)
+                                                                  , UnitSet.UnitByID(targetunitid)
                                                                   , true, true) == 1)
                         {
                             winlose = battle.Exec(UnitSet.PlayerUnit()
-                                                                      , UnitSet.PlayerID(targetunitid)
+                                                                      , UnitSet.UnitByID(targetunitid)
 
                                                                       , false, true);
                         }
@@ -223,8 +223,8 @@ namespace status10
                         if (winlose == (int)BattleResult.PLAYER_WIN)
                         {
                             //敵ユニット処理
-                            UnitSet.PlayerID(targetunitid).live = false;
-                            UnitSet.PlayerID(targetunitid).Icon();
+                            UnitSet.UnitByID(targetunitid).live = false;
+                            UnitSet.UnitByID(targetunitid).Icon();
 
                             // The count is raised before the checks for 15 and 30, so the 15th and
                             // 30th wins trigger their messages.
@@ -339,7 +339,7 @@ namespace status10
                                 }
                             }
                             //未読処理
-                            UnitSet.PlayerID(targetunitid).SetBrokenUnit(UnitSet.PlayerUnit()
+                            UnitSet.UnitByID(targetunitid).SetBrokenUnit(UnitSet.PlayerUnit()
                                                                                                         , UnitSet.kill_number);
                             SoundPlayer.SoundStop("BGM");
                             SoundPlayer.SoundPlay("ジングル");
@@ -356,10 +356,10 @@ namespace status10
                                 // text above.
                                 UnitSet.coin += DIFFICULT.getcoin;
                                 DX.ScreenFlip();
-                                UnitSet.PlayerGrowth();
+                                UnitSet.EnemyGrowth();
 
                                 //敵のHPを上昇
-                                UnitSet.AllPlayerHPUP(DIFFICULT.enemy_hpup);
+                                UnitSet.AllEnemyHPUP(DIFFICULT.enemy_hpup);
                                 Growth.Set();
                                 UnitSet.Seityou(ref Growth.units, ref Growth.enemies);
 
@@ -397,7 +397,7 @@ namespace status10
 
                         if (ID != -1)
                             MagicSet.MagicMode_DrawList(0, 50, 3, 350, 200,
-                                                                    UnitSet.PlayerID(ID).Magic());
+                                                                    UnitSet.UnitByID(ID).Magic());
                         else
                             MagicSet.MagicMode_DrawList(0, 50, 3, 350, 200,
                                                                   null);

@@ -68,7 +68,7 @@ namespace status10 {
         /// Each living computer unit takes the magic of its best-scoring variant from Growth, while
         /// the player and dead units are left unchanged.
         /// </summary>
-        public static void PlayerGrowth() {
+        public static void EnemyGrowth() {
             foreach (var x in unitList) {
                 if (x == playerunit) continue;
                 if (!x.live) continue;
@@ -187,7 +187,7 @@ namespace status10 {
             return results;
         }
         //IDからユニット取得
-        public static Cunit PlayerID(int number) {
+        public static Cunit UnitByID(int number) {
             foreach (var x in unitList) {
                 if (x.ID() == number)
                     return x;
@@ -276,7 +276,7 @@ namespace status10 {
             playerunit.HPUP(number);
 
         }
-        public static void AllPlayerHPUP(int number) {
+        public static void AllEnemyHPUP(int number) {
             foreach (var uni in unitList) {
                 if (uni == playerunit) continue;
 

@@ -10,15 +10,15 @@ namespace status10.Tests
         // Foe 1 only heals itself, and the player holds 術撃 3: the player wins every time.
         public static void WeakFoe()
         {
-            UnitSet.PlayerID(1).MagicSet(new List<Chavemagic> { new Chavemagic("速癒", 1) });
+            UnitSet.UnitByID(1).MagicSet(new List<Chavemagic> { new Chavemagic("速癒", 1) });
             for (int i = 0; i < 3; i++) UnitSet.PlayerMagic_LevelUp("術撃");
         }
 
         // Neither side can win in 1000 frames.
         public static void StrongFoe()
         {
-            UnitSet.PlayerID(1).MagicSet(new List<Chavemagic>());
-            UnitSet.PlayerID(1).hp = 5000;
+            UnitSet.UnitByID(1).MagicSet(new List<Chavemagic>());
+            UnitSet.UnitByID(1).hp = 5000;
             UnitSet.PlayerMagic_LevelUp("術撃");
         }
 
@@ -30,28 +30,28 @@ namespace status10.Tests
 
         public static void PrintFoe()
         {
-            Console.WriteLine("foe live " + UnitSet.PlayerID(1).live);
+            Console.WriteLine("foe live " + UnitSet.UnitByID(1).live);
         }
 
         // Foe 1 alone lives, with a round robin of two variants against one foe.
         public static void GrowthRoundRobin()
         {
             var factory = new CunitFactory();
-            Cunit foe = UnitSet.PlayerID(1);
+            Cunit foe = UnitSet.UnitByID(1);
             foe.MagicSet(new List<Chavemagic>());
             Cunit strong = factory.clonemake(foe);
             strong.MagicSet(new List<Chavemagic> { new Chavemagic("術撃", 10) });
             Growth.Set();
             Growth.units.Add(new List<UnitRoundRobin> { new UnitRoundRobin(factory.clonemake(foe)), new UnitRoundRobin(strong) });
             Growth.enemies.Add(new EnemyRoundRobin(factory.clonemake(foe), 1));
-            for (int id = 2; id <= 30; id++) UnitSet.PlayerID(id).live = false;
+            for (int id = 2; id <= 30; id++) UnitSet.UnitByID(id).live = false;
         }
 
         public static void HandOnGrowth()
         {
             Console.WriteLine("win points " + string.Join(" ", Growth.units[0].Select(u => u.win_point)));
-            UnitSet.PlayerGrowth();
-            Console.WriteLine("foe " + UnitSet.PlayerID(1).SpecString());
+            UnitSet.EnemyGrowth();
+            Console.WriteLine("foe " + UnitSet.UnitByID(1).SpecString());
         }
     }
 
