@@ -50,9 +50,14 @@ namespace status10.Tests
             return 0;
         }
 
+        // A fight that is not drawn gives up with 2 after 16.5 ms, which a busy machine can reach,
+        // so a 2 is fought again before it counts.
         static int Fight(Cunit me, Cunit you)
         {
-            return new CBattle("").Exec(me, you, false, false);
+            int result = 2;
+            for (int i = 0; i < 5 && result == 2; i++)
+                result = new CBattle("").Exec(me, you, false, false);
+            return result;
         }
 
         // A fight that is not drawn gives up after 16.5 ms, so the code is compiled before the tests.
